@@ -45,7 +45,7 @@ namespace Talvovan.DgisWorldship.Repository
                 {
                     Connection = connection,
                     CommandText = _selectAllCommand,
-                    CommandType = CommandType.TableDirect
+                    CommandType = CommandType.Text
                 };
 
                 adapter = new OleDbDataAdapter(command);
