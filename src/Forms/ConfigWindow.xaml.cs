@@ -36,6 +36,7 @@ namespace Talvovan.DgisWorldship.Forms
             {
                     txtSourcePath.Text = dialog.SelectedPath;      
             }
+            dialog.Dispose();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
@@ -65,10 +66,9 @@ namespace Talvovan.DgisWorldship.Forms
             }
             if (validationError.Length == 0)
             {
-                // Validation trims, but the stored values are the raw text, surrounding spaces
-                // included.
-                ConfigurationSetting.SourceDirectory = txtSourcePath.Text;
-                ConfigurationSetting.MasterDsn = txtMasterDSN.Text;
+                // The stored values are trimmed, as validation checked them.
+                ConfigurationSetting.SourceDirectory = txtSourcePath.Text.Trim();
+                ConfigurationSetting.MasterDsn = txtMasterDSN.Text.Trim();
                 // Without Save the new values would last only for this run of the program.
                 ConfigurationSetting.SaveSettings();
                 MessageBox.Show("Settings has been saved.", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk);

@@ -128,8 +128,9 @@ namespace Talvovan.DgisWorldship.Repository
                     var value = Convert.ToString(record.Row[Settings.Default.UniqueColumn]);
                     var deleteText = String.Format(DeleteOneCommand, ConfigurationSetting.DefaultTable,
                                                      Settings.Default.UniqueColumn);
-                    // Each pass replaces the command, and only the last one is disposed in the
+                    // Each pass disposes the previous command; the last one is disposed in the
                     // finally block.
+                    if (command != null) command.Dispose();
                     command = new OdbcCommand(deleteText, connection);
                     command.Parameters.AddWithValue("@p0", value);
                     command.ExecuteNonQuery();
@@ -270,6 +271,7 @@ namespace Talvovan.DgisWorldship.Repository
                     var insertText = String.Format(InsertCommand, ConfigurationSetting.DefaultTable,
                                                    String.Join(",", fields.ToArray()),
                                                    Placeholders(values.Count));
+                    if (command != null) command.Dispose();
                     command = new OdbcCommand(insertText, connection);
                     AddParameters(command, values);
 

@@ -84,8 +84,9 @@ namespace Talvovan.DgisWorldship.Repository
                     var value = Convert.ToString(record.Row[Settings.Default.UniqueColumn]);
                     var deleteText = String.Format(DeleteOneCommand, ConfigurationSetting.DefaultTable,
                                                      Settings.Default.UniqueColumn);
-                    // Each pass creates a new command, and only the last one is disposed in the
+                    // Each pass disposes the previous command; the last one is disposed in the
                     // finally block.
+                    if (command != null) command.Dispose();
                     command = new OleDbCommand()
                     {
                         Connection = connection,
