@@ -74,16 +74,16 @@ namespace Talvovan.DgisWorldship.Forms
 
                     // Column 0 is the checkbox column from XAML; it is kept so the select-all
                     // header survives the rebuild.
-                    var ccol = _gridviewMaster.Columns[0];
+                    var checkBoxColumn = _gridviewMaster.Columns[0];
                     _gridviewMaster.Columns.Clear();
-                    _gridviewMaster.Columns.Add(ccol);
+                    _gridviewMaster.Columns.Add(checkBoxColumn);
 
                     foreach (DataColumn col in ds.Tables[0].Columns)
                     {
-                        var colx = new GridViewColumn();
-                        colx.DisplayMemberBinding = new Binding(col.ColumnName);
-                        colx.Header = col.ColumnName;
-                        _gridviewMaster.Columns.Add(colx);
+                        var gridColumn = new GridViewColumn();
+                        gridColumn.DisplayMemberBinding = new Binding(col.ColumnName);
+                        gridColumn.Header = col.ColumnName;
+                        _gridviewMaster.Columns.Add(gridColumn);
                     }
                     listMasterDB.DataContext = ds.Tables[0];
                 }
@@ -134,17 +134,17 @@ namespace Talvovan.DgisWorldship.Forms
                     }
                     else
                     {
-                        var ccol = _gridviewSource.Columns[0];
+                        var checkBoxColumn = _gridviewSource.Columns[0];
                         _gridviewSource.Columns.Clear();
-                        _gridviewSource.Columns.Add(ccol);
+                        _gridviewSource.Columns.Add(checkBoxColumn);
 
                         foreach (DataColumn col in ds.Tables[0].Columns)
                         {
-                            var colx = new GridViewColumn();
-                            colx.DisplayMemberBinding = new Binding(col.ColumnName);
+                            var gridColumn = new GridViewColumn();
+                            gridColumn.DisplayMemberBinding = new Binding(col.ColumnName);
 
-                            colx.Header = col.ColumnName;
-                            _gridviewSource.Columns.Add(colx);
+                            gridColumn.Header = col.ColumnName;
+                            _gridviewSource.Columns.Add(gridColumn);
                         }
 
                         listSourceDB.DataContext = ds.Tables[0];
