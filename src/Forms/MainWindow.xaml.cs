@@ -228,10 +228,10 @@ namespace Talvovan.DgisWorldship.Forms
         /// </summary>
         private void btnDeleteSelectedSourceDB_Click(object sender, RoutedEventArgs e)
         {
-            var pPrompt = MessageBox.Show("Delete selected item(s)?", "Delete", MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var answer = MessageBox.Show("Delete selected item(s)?", "Delete", MessageBoxButton.YesNo, MessageBoxImage.Question);
 
 
-            if (pPrompt == MessageBoxResult.Yes)
+            if (answer == MessageBoxResult.Yes)
             {
 
                 try
@@ -263,9 +263,9 @@ namespace Talvovan.DgisWorldship.Forms
 
         private void btnDeleteSelectedMasterDB_Click(object sender, RoutedEventArgs e)
         {
-            var pPrompt = MessageBox.Show("Delete selected item(s)?", "Delete", MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var answer = MessageBox.Show("Delete selected item(s)?", "Delete", MessageBoxButton.YesNo, MessageBoxImage.Question);
 
-            if (pPrompt == MessageBoxResult.Yes)
+            if (answer == MessageBoxResult.Yes)
             {
                 try
                 {
@@ -301,7 +301,7 @@ namespace Talvovan.DgisWorldship.Forms
                 {
                     // Settings.Default.UniqueColumn is the same value exposed as
                     // ConfigurationSetting.UniqueColumn.
-                    var pPrompt =
+                    var answer =
                         MessageBox.Show(
                             string.Format("Worldship already has shipment records with your {0}(s). Do you wish to overwrite the existing records?",
                             DgisWorldship.Properties.Settings.Default.UniqueColumn),
@@ -310,7 +310,7 @@ namespace Talvovan.DgisWorldship.Forms
                             MessageBoxButton.YesNo, 
                             MessageBoxImage.Question);
 
-                    if (pPrompt == MessageBoxResult.Yes)
+                    if (answer == MessageBoxResult.Yes)
                     {
                         // Existing matching rows are removed before the insert, so overwriting
                         // means delete then insert.
@@ -355,8 +355,8 @@ namespace Talvovan.DgisWorldship.Forms
         /// </summary>
         private void btnClearAll_Click(object sender, RoutedEventArgs e)
         {
-            var pPrompt = MessageBox.Show("Delete all the records in Worldship database?", "Clear Worldship database", MessageBoxButton.YesNo, MessageBoxImage.Question);
-            if (pPrompt == MessageBoxResult.Yes)
+            var answer = MessageBox.Show("Delete all the records in Worldship database?", "Clear Worldship database", MessageBoxButton.YesNo, MessageBoxImage.Question);
+            if (answer == MessageBoxResult.Yes)
             {
                 try
                 {
